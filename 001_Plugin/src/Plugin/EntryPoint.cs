@@ -67,7 +67,7 @@ namespace Plugin
                 .Enrich.WithProperty("ReleaseType", "official")
                 .WriteTo.Sentry(item =>
                 {
-                    item.Dsn = "<SENTRY_DSN>";
+                    item.Dsn = Consts.SentryDsn;
                     item.SendDefaultPii = true;
                     item.Release = "0.5.50.3";
                     item.Environment = "official";
