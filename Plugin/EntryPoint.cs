@@ -40,9 +40,9 @@ namespace Plugin
             {
                 Serilog.Log.Warning(
                     "Start project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}",
-                    "iiko-ixtano",
-                    "0.5.50.3",
-                    "official");
+                    Consts.ProjectName,
+                    Consts.ReleaseVersion,
+                    Consts.ReleaseType);
             }
             catch (Exception e)
             {
@@ -61,24 +61,24 @@ namespace Plugin
         private static void InitializeLogger()
         {
             Serilog.Log.Logger = new Serilog.LoggerConfiguration()
-                .Enrich.WithProperty("ProjectName", "iiko-ixtano")
-                .Enrich.WithProperty("SourceName", "plugin")
-                .Enrich.WithProperty("ReleaseVersion", "0.5.50.3")
-                .Enrich.WithProperty("ReleaseType", "official")
+                .Enrich.WithProperty("ProjectName", Consts.ProjectName)
+                .Enrich.WithProperty("SourceName", Consts.SourceName)
+                .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
+                .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
                 .WriteTo.Sentry(item =>
                 {
                     item.Dsn = Consts.SentryDsn;
                     item.SendDefaultPii = true;
-                    item.Release = "0.5.50.3";
-                    item.Environment = "official";
+                    item.Release = Consts.ReleaseVersion;
+                    item.Environment = Consts.ReleaseType;
                     item.MaxBreadcrumbs = 300;
                     item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                     item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
                     item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
-                    item.DefaultTags.Add("ProjectName", "iiko-ixtano");
-                    item.DefaultTags.Add("SourceName", "plugin");
-                    item.DefaultTags.Add("ReleaseVersion", "0.5.50.3");
-                    item.DefaultTags.Add("ReleaseType", "official");
+                    item.DefaultTags.Add("ProjectName", Consts.ProjectName);
+                    item.DefaultTags.Add("SourceName", Consts.SourceName);
+                    item.DefaultTags.Add("ReleaseVersion", Consts.ReleaseVersion);
+                    item.DefaultTags.Add("ReleaseType", Consts.ReleaseType);
                     AddIikoTags(item);
                 })
                 .WriteTo.IikoSink()
